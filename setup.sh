@@ -1,6 +1,7 @@
 #!/bin/sh
 # Installs what the build, the tests and the program need (run as root, on Debian).
 set -e
+export DEBIAN_FRONTEND=noninteractive
 apt-get update
 apt-get install -y mono-complete xvfb xauth fonts-dejavu-core fonts-open-sans fonts-croscore \
     fonts-anonymous-pro fonts-noto-core fonts-liberation
