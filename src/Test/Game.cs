@@ -146,7 +146,7 @@ namespace Test
             QFont.End();
 
             // Swap buffers: 
-            // The результат of our rendering will become visible upon this call.
+            // The result of our rendering will become visible upon this call.
             // Каждый OpenTK-window по умолчанию является
             // двойным буфером. Это гарантирует что результат
             // рисования всегда будет виден. 
