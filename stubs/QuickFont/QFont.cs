@@ -29,7 +29,7 @@ namespace QuickFont
         }
 
         const int AtlasWidth = 512;
-        const string Characters = "£€";
+        const string NonAsciiCharacters = "£€";
 
         public QFontRenderOptions Options = new QFontRenderOptions();
         readonly Dictionary<char, Glyph> glyphs = new Dictionary<char, Glyph>();
@@ -46,7 +46,7 @@ namespace QuickFont
             baseline = (float)Math.Ceiling(ascent * scale);
             lineHeight = (float)Math.Ceiling((ascent - descent + lineGap) * scale);
 
-            List<char> characters = new List<char>(Characters);
+            List<char> characters = new List<char>(NonAsciiCharacters);
             for (char c = ' '; c <= '~'; c++)
                 characters.Add(c);
             foreach (char c in characters)
